@@ -763,7 +763,7 @@ public sealed class DataBuilder : TypeModel {
 	/// Key comes from GetKeyImpl, so case numbers mirror the order of knownTypes; an unmatched key
 	/// writes nothing.
 	/// </summary>
-	protected internal override void Serialize(int key, object value, ProtoWriter dest) {
+	protected override void Serialize(int key, object value, ProtoWriter dest) {
 		switch(key) {
     	case 0: Write((Achievement)value, dest); break;
     	case 1: Write((BoardCondition)value, dest); break;
@@ -781,7 +781,7 @@ public sealed class DataBuilder : TypeModel {
 	/// Passing a non-null value merges the stream into that existing object; a null value makes
 	/// each Read create a fresh instance. An unknown key yields null.
 	/// </summary>
-	protected internal override object Deserialize(int key, object value, ProtoReader source) {
+	protected override object Deserialize(int key, object value, ProtoReader source) {
 		switch(key) {
     	case 0: return Read((Achievement)value, source);
     	case 1: return Read((BoardCondition)value, source);
