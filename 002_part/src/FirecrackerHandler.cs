@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PriveLio.Diagnostics;
 using UnityEngine; 
-using UnityEngine.Events;
 
 public class FirecrackerHandler : MonoBehaviour,IHandlerBase,IWidget
 {

@@ -8,10 +8,9 @@ public class MatchAnimationHandler : BMRecycler
     public ParticleSystem duoPak;
     public GameObject[] colorBubbles;
     /// <summary>
-    /// The Color constructor takes values from 0 to 1, so these 0 to 255 values are stored as
-    /// written.
+    /// The duo colours in 0 to 255 values, so they are given as Color32.
     /// </summary>
-    private Color[] duoMatchColors = new Color[] {new Color(255,24,86) , new Color(138,255,6), new Color(4,180,251), new Color(241,255,6) , new Color(253,92,255), new Color(255,111,0)};    
+    private Color[] duoMatchColors = new Color[] {new Color32(255,24,86,255) , new Color32(138,255,6,255), new Color32(4,180,251,255), new Color32(241,255,6,255) , new Color32(253,92,255,255), new Color32(255,111,0,255)};    
     public MatchAnimationHandler() { }
 
     #region [properties]

@@ -191,11 +191,12 @@ namespace UnityEngine
                 child.gameObject.DestroyNow();
             }
             bool wasActive = activeInHierarchy;
+            Transform ownTransform = transform;
             foreach (Component component in components.ToList())
             {
                 component.Remove(wasActive);
             }
-            transform.SetParent(null, false);
+            ownTransform.Detach();
             base.DestroyNow();
             Engine.Unregister(this);
         }

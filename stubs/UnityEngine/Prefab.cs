@@ -97,9 +97,11 @@ namespace UnityEngine
 
         private static Object Make(Component owner, Type type, string name)
         {
-            if (type == typeof(Camera) && Camera.main != null)
+            // The main camera and what it carries (a tk2dCamera) are wired to the scene's own.
+            Component onCamera = Camera.main == null ? null : Camera.main.gameObject.GetComponent(type);
+            if (onCamera != null)
             {
-                return Camera.main;
+                return onCamera;
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {

@@ -49,6 +49,15 @@ namespace UnityEngine
             }
         }
 
+        internal void Detach()
+        {
+            if (parentTransform != null)
+            {
+                parentTransform.children.Remove(this);
+                parentTransform = null;
+            }
+        }
+
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A widget that BMPool can hand out again once it has been abandoned.
+/// </summary>
+public class BMRecycler : MonoBehaviour, IWidget
+{
+}

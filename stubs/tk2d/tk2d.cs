@@ -1,0 +1,46 @@
+// Stand-in for the tk2d 2D toolkit's sprite, sprite animator and camera; sprites are blank unit squares.
+using UnityEngine;
+
+public class tk2dSprite : MonoBehaviour
+{
+    public string spriteName { get; set; }
+
+    public Color color { get; set; } = Color.white;
+
+    private void Awake()
+    {
+        if (GetComponent<Renderer>() == null)
+        {
+            gameObject.AddComponent<Renderer>();
+        }
+    }
+}
+
+/// <summary>No clips are loaded: Play starts the default clip, which shows nothing.</summary>
+public class tk2dSpriteAnimator : MonoBehaviour
+{
+    public bool Playing { get; private set; }
+
+    public void Play()
+    {
+        Playing = true;
+    }
+}
+
+public class tk2dCamera : MonoBehaviour
+{
+    /// <summary>World units per screen pixel at the native resolution.</summary>
+    private const float UnitsPerPixel = 0.01f;
+
+    /// <summary>The screen's extents in world units, around the camera.</summary>
+    public Rect ScreenExtents
+    {
+        get
+        {
+            float width = Screen.width * UnitsPerPixel;
+            float height = Screen.height * UnitsPerPixel;
+            Vector3 center = transform.position;
+            return new Rect(center.x - width / 2f, center.y - height / 2f, width, height);
+        }
+    }
+}
