@@ -12,12 +12,12 @@ public class EffectTests
         Engine.Reset();
     }
 
-    private static void AssertStaysUntil(GameObject effect, float seconds)
+    private static void AssertStaysUntil(GameObject effect, float seconds, string name = "effect")
     {
         Engine.RunSeconds(seconds - 0.1f);
-        Assert.True(effect != null, "gone too early");
+        Assert.True(effect != null, name + " gone too early");
         Engine.RunSeconds(0.2f);
-        Assert.True(effect == null, "still there");
+        Assert.True(effect == null, name + " still there");
     }
 
     public static IEnumerable<object[]> CoroutineEffects()
@@ -46,7 +46,7 @@ public class EffectTests
     [MemberData(nameof(CoroutineEffects))]
     public void WaitingEffectsRemoveThemselvesOnTime(string name, float seconds, Func<GameObject> play)
     {
-        AssertStaysUntil(play(), seconds);
+        AssertStaysUntil(play(), seconds, name);
     }
 
     [Fact]

@@ -33,13 +33,7 @@ namespace UnityEngine
         private static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        public static int frameCount { get; private set; }
-
-        /// <summary>Every object not yet destroyed, for a host that looks at what the game shows.</summary>
-        public static IEnumerable<GameObject> Objects
-        {
-            get { return objects.ToList(); }
-        }
+        private static int frameCount;
 
         public static void RunFrame()
         {
@@ -249,11 +243,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string methodName, float seconds)
         {
             invocations.Add(new Invocation { owner = owner, methodName = methodName, secondsLeft = seconds });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner)
-        {
-            invocations.RemoveAll(i => i.owner == (object)owner);
         }
     }
 }

@@ -60,11 +60,6 @@ namespace UnityEngine
             SetString(key, value.ToString());
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (gate) Values.Remove(key);
-        }
-
         public static void DeleteAll()
         {
             lock (gate)

@@ -16,14 +16,11 @@ public class tk2dSprite : MonoBehaviour
     }
 }
 
-/// <summary>No clips are loaded: Play starts the default clip, which shows nothing.</summary>
+/// <summary>No clips are loaded, so playing the default clip changes nothing that can be seen.</summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public bool Playing { get; private set; }
-
     public void Play()
     {
-        Playing = true;
     }
 }
 
