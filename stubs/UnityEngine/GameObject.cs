@@ -89,11 +89,7 @@ namespace UnityEngine
         {
             foreach (Behaviour behaviour in components.OfType<Behaviour>().ToList())
             {
-                behaviour.Wake();
-                if (behaviour.enabled && !behaviour.destroyed)
-                {
-                    Engine.SendByName(behaviour, "OnEnable");
-                }
+                behaviour.WakeAndEnable();
             }
         }
 
@@ -124,11 +120,7 @@ namespace UnityEngine
             Behaviour behaviour = component as Behaviour;
             if (behaviour != null && activeInHierarchy)
             {
-                behaviour.Wake();
-                if (behaviour.enabled && !behaviour.destroyed)
-                {
-                    Engine.SendByName(behaviour, "OnEnable");
-                }
+                behaviour.WakeAndEnable();
             }
             return component;
         }
@@ -271,12 +263,17 @@ namespace UnityEngine
             }
         }
 
-        internal void Wake()
+        /// <summary>Runs Awake the first time, then OnEnable when enabled, as the object becomes active.</summary>
+        internal void WakeAndEnable()
         {
             if (!awake)
             {
                 awake = true;
                 Engine.SendByName(this, "Awake");
+            }
+            if (isEnabled && !destroyed)
+            {
+                Engine.SendByName(this, "OnEnable");
             }
         }
 
