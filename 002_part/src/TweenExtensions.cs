@@ -21,8 +21,14 @@ namespace PriveLio
             return sequence;
         }
 
+        /// <summary>Grows the scale to one over duration seconds, overshooting a little, as a popup opens.</summary>
+        public static Tweener Popup(this GameObject go, float duration)
+        {
+            return HOTween.To(go.transform, duration, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
+        }
+
         /// <summary>Rocks the rotation by angle degrees to each side for time seconds, ending where it started.</summary>
-        public static Sequence ShakeRot(this GameObject go, float time, float angle)
+        public static Sequence ShakeRot(this GameObject go, float time = 0.4f, float angle = 7f)
         {
             const float swing = 0.1f;
             Quaternion rotation = go.transform.localRotation;

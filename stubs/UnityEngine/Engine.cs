@@ -157,6 +157,8 @@ namespace UnityEngine
             invocations.Clear();
             destroys.Clear();
             PlayerPrefs.DeleteAll();
+            Billing.InAppStore.Reset();
+            DWATTHelper.events.Clear();
             Time.timeScale = 1f;
             Time.time = 0f;
             Time.deltaTime = 0f;
