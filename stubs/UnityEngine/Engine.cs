@@ -165,6 +165,11 @@ namespace UnityEngine
             SetScreen(720, 1280);
         }
 
+        internal static GameObject Find(string name)
+        {
+            return objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+        }
+
         internal static void Register(GameObject go)
         {
             objects.Add(go);

@@ -26,6 +26,12 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
+        /// <summary>The first active object of that name.</summary>
+        public static GameObject Find(string name)
+        {
+            return Engine.Find(name);
+        }
+
         public Transform transform
         {
             get { return (Transform)components[0]; }

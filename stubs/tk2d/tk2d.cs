@@ -41,3 +41,8 @@ public class tk2dCamera : MonoBehaviour
         }
     }
 }
+
+/// <summary>A button: the host's click sends the button's message with this item to the screen.</summary>
+public class tk2dUIItem : MonoBehaviour
+{
+}

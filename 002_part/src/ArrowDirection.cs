@@ -1,0 +1,12 @@
+/// <summary>
+/// Where a tutorial arrow points; None hides it.
+/// </summary>
+public enum ArrowDirection
+{
+    None,
+    Up,
+    Down,
+    Left,
+    RightUp,
+    RightDown
+}
