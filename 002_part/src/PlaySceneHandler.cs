@@ -1127,25 +1127,25 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 	void OnSync()
     {
-		FacebookSync.SyncPackageLevelClearInfo(
+		DataSync.SyncPackageLevelClearInfo(
 			DataContainer<Root>.Data.currentPackage,
 			(sync, _package) => {
 				// Both success results save the synced package locally. Any other result saves
 				// nothing.
 				if(sync == SYNC_MESSAGE.SUCCESS_CHANGED)
 				{
-					FacebookSync.SavePackageLevelClearInfo(DataContainer<Root>.Data.currentPackage);
+					DataSync.SavePackageLevelClearInfo(DataContainer<Root>.Data.currentPackage);
 				}
 				else if(sync == SYNC_MESSAGE.SUCCESS_NOTCHANGED)
 				{
-					FacebookSync.SavePackageLevelClearInfo(DataContainer<Root>.Data.currentPackage);
+					DataSync.SavePackageLevelClearInfo(DataContainer<Root>.Data.currentPackage);
 				}
 			});
 
-		FacebookSync.SyncUserDataInfo((sync) => {
+		DataSync.SyncUserDataInfo((sync) => {
 			if(sync)
 			{
-				FacebookSync.SaveUserDataInfo();
+				DataSync.SaveUserDataInfo();
 			}
 		});
 	}
