@@ -1,15 +1,117 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Billing;
 using PriveLio;
 using UnityEngine;
 using Xunit;
 
 public class StoreTests
 {
+    private readonly List<object> results = new List<object>();
+
     public StoreTests()
     {
         Engine.Reset();
+        new GameObject("Director").AddComponent<Director>();
+        Engine.RunFrame();
+    }
+
+    private T Open<T>(string name, object param = null) where T : Component
+    {
+        Scene.ShowPopup(name, param, results.Add);
+        return Scene.OpenPopups[0].GetComponent<T>();
+    }
+
+    [Fact]
+    public void StoreCoinPackPaysOnlyWhenTheStoreDoesAndShowsTheNewTotal()
+    {
+        StorePopupHandler store = Open<StorePopupHandler>("StorePopup");
+        store.SendMessage("OnClickCoin190");
+        Assert.Equal(("0", 0, false), (store.coincount.text, Wallet.GetItemCount("bunnycoin"), Scene.IsLocked));
+
+        InAppStore.Pay();
+        store.SendMessage("OnClickCoin190");
+        Assert.Equal(("190", 190, false), (store.coincount.text, Wallet.GetItemCount("bunnycoin"), Scene.IsLocked));
+    }
+
+    [Fact]
+    public void RemoveAdsIsBoughtOnceAndRestoredWhenLost()
+    {
+        StorePopupHandler store = Open<StorePopupHandler>("StorePopup");
+        store.SendMessage("OnClickRemoveads");
+        Assert.True(store.removeads.activeSelf);
+
+        InAppStore.Pay();
+        store.SendMessage("OnClickRemoveads");
+        store.SendMessage("OnClickRemoveads");
+        Assert.Equal((false, true, 1), (store.removeads.activeSelf, store.removeadsdisable.activeSelf, Wallet.GetItemCount("adfree")));
+
+        PlayerPrefs.SetInt("adfree", 0);
+        InAppStore.Own("adfree");
+        store.SendMessage("OnClickRestore");
+        store.SendMessage("OnClickRestore");
+        Assert.Equal((1, false), (Wallet.GetItemCount("adfree"), Scene.IsLocked));
+    }
+
+    [Fact]
+    public void SpecialSaleStaysOpenWhenUnpaidAndClosesWithFalse()
+    {
+        GameObject sale = Open<SpecialSalePopupHandler>("SpecialSalePopup").gameObject;
+        sale.SendMessage("OnClickBuy");
+        Assert.True(Scene.IsPopupOpen() && !Scene.IsLocked);
+        sale.SendMessage("OnClickClose");
+        Assert.Equal(new object[] { false }, results);
+    }
+
+    [Fact]
+    public void ItemStoreSellsTheItemsPackForCoins()
+    {
+        GameObject shop = Open<ItemStorePopupHandler>("ItemStorePopup", BubbleItems.Fire).gameObject;
+        Wallet.Gain("bunnycoin", 29);
+        shop.SendMessage("OnClickBuy");
+        Assert.Equal((29, 0, true), (Wallet.GetItemCount("bunnycoin"), Wallet.GetItemCount("fire"), Scene.IsPopupOpen()));
+
+        Wallet.Gain("bunnycoin", 6);
+        shop.SendMessage("OnClickBuy");
+        Assert.Equal((5, 3, false), (Wallet.GetItemCount("bunnycoin"), Wallet.GetItemCount("fire"), Scene.IsPopupOpen()));
+
+        Open<ItemStorePopupHandler>("ItemStorePopup", BubbleItems.Rainbow).SendMessage("OnClickClose");
+        Assert.Equal(new object[] { true, false }, results);
+        Assert.Equal(5, Wallet.GetItemCount("bunnycoin"));
+    }
+
+    [Fact]
+    public void SpecialQuestGetShowsEachRewardInTurnThenCloses()
+    {
+        PlayerPrefs.SetInt("EventCompleteCount", 60);
+        Open<SpecialQuestPopupHandler>("SpecialQuestPopup").SendMessage("CoGetItem");
+        foreach (string got in new[] { "15  </size></color>Coins", "3  </size></color>Rainbows" })
+        {
+            SpecialQuestSubPopupHandler sub = Scene.OpenPopups[0].GetComponent<SpecialQuestSubPopupHandler>();
+            Assert.EndsWith(got, sub.message.text);
+            sub.SendMessage("OnClickOk");
+            Engine.RunFrames(2);
+        }
+        Assert.Equal((false, 15, 3), (Scene.IsPopupOpen(), Wallet.GetItemCount("bunnycoin"), Wallet.GetItemCount("rainbow")));
+    }
+
+    [Fact]
+    public void RewardPopupGainsCoinsCountsUpAndPicksItsMessage()
+    {
+        DataContainer<Data.Root>.Data.packages[0].levels[0].record.starCount = 3;
+        Wallet.Gain("bunnycoin", 5);
+        RewardPopupHandler reward = Open<RewardPopupHandler>("RewardPopup", new object[] { 20, true });
+        Assert.Equal(("Bunny gives you gift.\nChallenge the next level!", "20 Coins", "5", "3", 25),
+            (reward.message.text, reward.coinText.text, reward.coincount.text, reward.starcount.text, Wallet.GetItemCount("bunnycoin")));
+
+        reward.SendMessage("OnClickOk");
+        Engine.RunSeconds(2.1f);
+        Assert.Equal(("25", true), (reward.coincount.text, Scene.IsPopupOpen()));
+        Engine.RunSeconds(1f);
+        Assert.False(Scene.IsPopupOpen());
+
+        Assert.StartsWith("Congratulations!", Open<RewardPopupHandler>("RewardPopup", new object[] { 1, false }).message.text);
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class Director : MonoBehaviour
         DontDestroyOnLoad(mainCamera);
 
         DataContainer<Data.Root>.Load();
+        SpecialSale.LoadSchedules();
         Scene.ChangeTo("MainScene");
     }
 

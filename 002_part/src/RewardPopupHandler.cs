@@ -67,7 +67,7 @@ public class RewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	
 	private void SetStarCount()
 	{
-		int count = Data.Root.Data.StarCount();
+		int count = DataContainer<Data.Root>.Data.StarCount();
 		starcount.text = count == 0 ? "0" : string.Format("{0:#,###}", count);
 	}
 	

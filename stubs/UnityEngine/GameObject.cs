@@ -159,7 +159,12 @@ namespace UnityEngine
                     continue;
                 }
                 object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
-                Engine.Call(component, method, args);
+                // A message naming a coroutine starts it, as in the engine.
+                System.Collections.IEnumerator routine = Engine.Call(component, method, args) as System.Collections.IEnumerator;
+                if (routine != null)
+                {
+                    ((MonoBehaviour)component).StartCoroutine(routine);
+                }
                 received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
