@@ -41,6 +41,7 @@ public class Director : MonoBehaviour
         {
             DataContainer<Data.Root>.Data.userdata.SaveContext();
             DataContainer<Data.Root>.Data.tutorialdata.SaveContext();
+            PriveLio.Wallet.Save();
         }
     }
 

@@ -75,7 +75,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         // Already ad-free: no purchase is started.
         if(PriveLio.Wallet.GetItemCount("adfree") > 0) return;
 
-        ShopItem item = Context.UncleBill.GetShopItemByID("adfree");
+        ShopItem item = PriveLio.Context.UncleBill.GetShopItemByID("adfree");
 
         // The reward count before purchase is kept so the callback can assert it grew by exactly
         // the reward amount.
@@ -139,7 +139,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	/// </summary>
 	private void BuyHint(string name)
 	{
-		ShopItem item = Context.UncleBill.GetShopItemByID(name);
+		ShopItem item = PriveLio.Context.UncleBill.GetShopItemByID(name);
 
         itemCount = PriveLio.Wallet.GetItemCount(item.rewards[0].itemId);
 		Scene.Lock("Loading");
