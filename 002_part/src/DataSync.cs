@@ -2,9 +2,7 @@ using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
 using Firebase.Unity.Editor;
-using Firebase.Storage;
 using System.Collections.Generic;
-using UnityEngine.UI;
 using UnityEngine;
 using Facebook.Unity;
 using JsonFx.Json;
@@ -369,6 +367,62 @@ public static class DataSync
         }
 
         if (_callback != null) _callback();
+    }
+
+    public static bool IsLogin()
+    {
+        return FB.IsLoggedIn && my_id != string.Empty;
+    }
+
+    public static void SyncPackageLevelClearInfo(Data.Package package, Action<SYNC_MESSAGE, Data.Package> callback)
+    {
+        if (IsPossibleToSync())
+        {
+            SingletonMonoBehaviour<FirebaseDataSync>.Instance.SyncPackageLevelClearInfo(package, callback);
+        }
+        else
+        {
+            callback(SYNC_MESSAGE.FAIL, package);
+        }
+    }
+
+    public static void SyncAllPackageLevelClearInfo(Action<SYNC_MESSAGE, Data.Package> callback)
+    {
+        if (IsPossibleToSync())
+        {
+            SingletonMonoBehaviour<FirebaseDataSync>.Instance.SyncAllPackageLevelClearInfo(callback);
+        }
+        else
+        {
+            foreach (Data.Package package in DataContainer<Data.Root>.Data.packages)
+            {
+                callback(SYNC_MESSAGE.FAIL, package);
+            }
+        }
+    }
+
+    public static void SyncPurchasedInfo(Action<bool> callback)
+    {
+        if (IsPossibleToSync())
+        {
+            SingletonMonoBehaviour<FirebaseDataSync>.Instance.SyncPurchasedInfo(callback);
+        }
+        else
+        {
+            callback(false);
+        }
+    }
+
+    public static void SyncUserDataInfo(Action<bool> callback)
+    {
+        if (IsPossibleToSync())
+        {
+            SingletonMonoBehaviour<FirebaseDataSync>.Instance.SyncUserDataInfo(callback);
+        }
+        else
+        {
+            callback(false);
+        }
     }
 
     public static void SavePackageLevelClearInfo(Data.Package package)

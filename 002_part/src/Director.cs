@@ -22,8 +22,10 @@ public class Director : MonoBehaviour
         mainCamera.AddComponent<tk2dCamera>();
         DontDestroyOnLoad(mainCamera);
 
+        PriveLio.Platform.CheckFirebase();
         DataContainer<Data.Root>.Load();
         SpecialSale.LoadSchedules();
+        DataSync.Init();
         Scene.ChangeTo("MainScene");
     }
 

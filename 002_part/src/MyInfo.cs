@@ -1,0 +1,5 @@
+/// <summary>The Facebook "me" answer, as far as DataSync reads it.</summary>
+public class MyInfo
+{
+    public string id;
+}
