@@ -159,6 +159,9 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Billing.InAppStore.Reset();
             DWATTHelper.events.Clear();
+            Application.openedURLs.Clear();
+            Social.Reset();
+            BunnyPopAlarm.Reset();
             Time.timeScale = 1f;
             Time.time = 0f;
             Time.deltaTime = 0f;

@@ -55,6 +55,14 @@ namespace UnityEngine
     public static class Application
     {
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Host part: the addresses opened, in order; no browser or mail program starts.</summary>
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static void OpenURL(string url)
+        {
+            openedURLs.Add(url);
+        }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field)]
