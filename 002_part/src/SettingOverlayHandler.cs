@@ -4,7 +4,7 @@ using Holoville.HOTween;
 using PriveLio;
 using PriveLio.Context;
 using PriveLio.Diagnostics;
-using PriveLio.Facebook;
+using Facebook.Unity;
 using System.Collections;
 using TMPro;
 using Data;
@@ -374,7 +374,7 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 	private void FaceBookOverlayInit()
 	{
-		if ( FacebookSync.IsLogin() )
+		if ( DataSync.IsLogin() )
 		{
 			facebookConnect.SetActive (false);
 			facebookDisConnect.SetActive (true);
@@ -594,8 +594,8 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		if (!FB.IsLoggedIn)
 		{
 			Scene.Lock("Loading");
-			FB.Login("user_friends", delegate(FBResult result){
-				FacebookSync.LogIn(isLogIn => {
+			FB.LogInWithReadPermissions(new List<string> { "user_friends" }, delegate(ILoginResult result){
+				DataSync.LogIn(isLogIn => {
 					if (isLogIn)
 					{
 						StartCoroutine(CoSync(() => {
@@ -613,7 +613,7 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 					}
 
 					// This runs right after CoSync starts, not after it ends, so the buttons
-					// reflect FacebookSync.IsLogin() before the sync completes.
+					// reflect DataSync.IsLogin() before the sync completes.
 					FaceBookOverlayInit();
 				});
 			});
@@ -626,9 +626,9 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 	private void OnClickFacebookLogOut()
 	{
-		if (FacebookSync.IsLogin())
+		if (DataSync.IsLogin())
 		{
-			FacebookSync.LogOut();
+			DataSync.LogOut();
 			FaceBookOverlayInit ();
 		}
 		else
@@ -761,36 +761,36 @@ public class SettingOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	{
 		int completeCount = 0;
 
-		FacebookSync.SyncAllPackageLevelClearInfo(((sync, package) =>
+		DataSync.SyncAllPackageLevelClearInfo(((sync, package) =>
 			{
 				// Both success results save the package info; any other result is only counted.
 				if (sync == SYNC_MESSAGE.SUCCESS_CHANGED)
 				{
-					FacebookSync.SavePackageLevelClearInfo(package);
+					DataSync.SavePackageLevelClearInfo(package);
 				}
 				else if (sync == SYNC_MESSAGE.SUCCESS_NOTCHANGED)
 				{
-					FacebookSync.SavePackageLevelClearInfo(package);
+					DataSync.SavePackageLevelClearInfo(package);
 				}
 
 				completeCount++;
 		}));
-		FacebookSync.SyncPurchasedInfo (sync =>
+		DataSync.SyncPurchasedInfo (sync =>
 			{
 				if (sync == true)
 				{
-					FacebookSync.SavePurchasedInfo();
+					DataSync.SavePurchasedInfo();
 				}
 				
 				completeCount++;
 			}	
 		);
 
-		FacebookSync.SyncUserDataInfo (sync => 
+		DataSync.SyncUserDataInfo (sync => 
 			{
 				if (sync == true)
 				{
-					FacebookSync.SaveUserDataInfo();
+					DataSync.SaveUserDataInfo();
 				}
 				
 				completeCount++;
