@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using Data;
+using Facebook.Unity;
 using PriveLio;
 using UnityEngine;
 using Xunit;
@@ -21,6 +23,21 @@ public class LevelMapTests
     {
         Scene.ChangeTo("LevelScene", new object[] { isMove, false });
         Engine.RunFrame();
+    }
+
+    private SettingOverlayHandler EnterOverlay()
+    {
+        EnterLevelScene();
+        return Scene.Overlay.GetComponent<SettingOverlayHandler>();
+    }
+
+    private static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 2000 && !done(); i++)
+        {
+            Thread.Sleep(1);
+            Engine.RunFrame();
+        }
     }
 
     private static LevelHandler Button(string key)
@@ -118,5 +135,111 @@ public class LevelMapTests
         Engine.RunSeconds(3.1f);
         Assert.Equal((false, 20, false), (Scene.IsPopupOpen(), Wallet.GetItemCount("bunnycoin"), rewarded.isRewardAnimation));
         Assert.Same(data.packages[0].levels[3], data.currentLevel);
+    }
+
+    [Fact]
+    public void OverlaySwitchesNoticeAndFeedbackAnswer()
+    {
+        SettingOverlayHandler overlay = EnterOverlay();
+        Assert.Equal(-5.4f, overlay.bottom.transform.position.y, 3);
+        overlay.SendMessage("OnClickSettingBgm");
+        overlay.SendMessage("OnClickSettingSfx");
+        overlay.SendMessage("OnClickSettingNotice");
+        Assert.Equal((false, false, false, false), (GameObject.Find("BMSoundHelper").GetComponentsInChildren<AudioSource>()[0].isPlaying, BMSoundHelper.EnableSFX, data.options.record.notice, BunnyPopAlarm.registered));
+        Assert.Equal(("icon_bgm_off", "icon_sfx_off", "icon_noti_off"), (overlay.bgmIcon.spriteName, overlay.sfxIcon.spriteName, overlay.noticeIcon.spriteName));
+        overlay.SendMessage("OnClickSettingNotice");
+        Assert.True(BunnyPopAlarm.registered);
+
+        overlay.SendMessage("OnClickFeedBack");
+        Assert.StartsWith("mailto:", Application.openedURLs[0]);
+    }
+
+    [Fact]
+    public void OverlayButtonsOpenTheirPopups()
+    {
+        SettingOverlayHandler overlay = EnterOverlay();
+        foreach (var (click, popup) in new[] { ("OnClickStore", "StorePopup"), ("OnClickSpecialPack", "SpecialSalePopup"), ("OnClickEventhunting", "SpecialQuestPopup"), ("OnClickCoinRoulette", "CoinRoulettePopup") })
+        {
+            overlay.SendMessage(click);
+            Assert.Equal(popup, Scene.OpenPopups[0].name);
+            Scene.OpenPopups[0].SendMessage("OnEscape");
+            Assert.False(Scene.IsPopupOpen());
+        }
+        Assert.True(overlay.coinRoulette.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ExitAndTheBackKeyLeadToTheTitle()
+    {
+        EnterOverlay().SendMessage("OnClickExit");
+        Engine.RunFrame();
+        Assert.Equal(("MainScene", true), (Scene.CurrentScene().name, Scene.Overlay == null));
+
+        EnterLevelScene();
+        Engine.PressKey(KeyCode.Escape);
+        Engine.RunFrames(2);
+        Assert.Equal("MainScene", Scene.CurrentScene().name);
+    }
+
+    [Theory]
+    [InlineData("OnClickLike")]
+    [InlineData("OnClickClose")]
+    public void FacebookLikeIsOfferedUntilAnswered(string click)
+    {
+        data.packages[0].levels[4].record.isClear = true;
+        SettingOverlayHandler overlay = EnterOverlay();
+        Assert.True(overlay.facebookLike.activeSelf);
+        overlay.SendMessage("OnClickFacebookLike");
+        Scene.OpenPopups[0].SendMessage(click);
+
+        DataContainer<Root>.Load();
+        TutorialDataRecord record = DataContainer<Root>.Data.tutorialdata.record;
+        bool like = click == "OnClickLike";
+        Assert.Equal((false, like, !like, like), (overlay.facebookLike.activeSelf, record.isOpendFacebookLike, record.isClosedFacebookLike, Application.openedURLs.Count == 1));
+    }
+
+    [Fact]
+    public void FacebookLogInSyncsThenLogOut()
+    {
+        FB.LogOut();
+        SettingOverlayHandler overlay = EnterOverlay();
+        Engine.SetReachability(NetworkReachability.NotReachable);
+        overlay.SendMessage("OnClickFacebookLogIn");
+        string failed = Scene.OpenPopups[0].GetComponent<FacebookResultPopupHandler>().message.text;
+        Scene.OpenPopups[0].SendMessage("OnClickClose");
+
+        Engine.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        Until(() => Platform.FinishedCheckFirebase);
+        overlay.SendMessage("OnClickFacebookLogIn");
+        Assert.True(Scene.IsLocked);
+        Until(() => Scene.IsPopupOpen());
+        Assert.NotEqual(failed, Scene.OpenPopups[0].GetComponent<FacebookResultPopupHandler>().message.text);
+        Assert.Equal((false, true, true), (Scene.IsLocked, overlay.facebookDisConnect.activeSelf, DataSync.IsLogin()));
+
+        overlay.SendMessage("OnClickFacebookLogOut");
+        Assert.Equal((true, false), (overlay.facebookConnect.activeSelf, DataSync.IsLogin()));
+    }
+
+    [Fact]
+    public void AchievementsAndLeaderboardShowAfterASignIn()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            data.packages[0].levels[i].record.starCount = 3;
+        }
+        SettingOverlayHandler overlay = EnterOverlay();
+        Engine.SetReachability(NetworkReachability.NotReachable);
+        overlay.SendMessage("OnClickAchieve");
+        Assert.Equal((null, false), (Social.shownUI, Scene.IsLocked));
+
+        Engine.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        overlay.SendMessage("OnClickAchieve");
+        Assert.Equal(("achievements", true, false), (Social.shownUI, overlay.googleSignOut.activeSelf, Scene.IsLocked));
+        Assert.Equal(("achievement_star3", 9L), (Assert.Single(Social.progress).Key, Social.scores["leaderboard_stars"]));
+        overlay.SendMessage("OnClickLeader");
+        Assert.Equal("leaderboard", Social.shownUI);
+
+        overlay.SendMessage("OnClickSignOut");
+        Assert.Equal((true, false), (overlay.googleSignIn.activeSelf, SocialPlatformBase.Authenticated));
     }
 }
