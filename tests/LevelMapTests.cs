@@ -165,7 +165,8 @@ public class LevelMapTests
             Scene.OpenPopups[0].SendMessage("OnEscape");
             Assert.False(Scene.IsPopupOpen());
         }
-        Assert.True(overlay.coinRoulette.gameObject.activeSelf);
+        Engine.RunSeconds(0.25f);
+        Assert.True(overlay.coinRoulette.gameObject.activeSelf && overlay.coinRoulette.transform.localScale.x > 1f);
     }
 
     [Fact]
@@ -179,6 +180,24 @@ public class LevelMapTests
         Engine.PressKey(KeyCode.Escape);
         Engine.RunFrames(2);
         Assert.Equal("MainScene", Scene.CurrentScene().name);
+    }
+
+    [Fact]
+    public void TheCheatClearsTheCurrentLevelOnlyWhenOn()
+    {
+        SettingOverlayHandler overlay = EnterOverlay();
+        overlay.SendMessage("OnClickLevelClear");
+        Assert.Equal(0, data.currentLevel.record.starCount);
+        Profile.IsEnableCheat = true;
+        try
+        {
+            overlay.SendMessage("OnClickLevelClear");
+        }
+        finally
+        {
+            Profile.IsEnableCheat = false;
+        }
+        Assert.Equal((3, "btn_level-on"), (data.currentLevel.record.starCount, Button("level_0_1").btnSprite.spriteName));
     }
 
     [Theory]
