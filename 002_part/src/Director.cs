@@ -22,7 +22,10 @@ public class Director : MonoBehaviour
         mainCamera.AddComponent<tk2dCamera>();
         DontDestroyOnLoad(mainCamera);
 
+        PriveLio.Platform.CheckFirebase();
         DataContainer<Data.Root>.Load();
+        SpecialSale.LoadSchedules();
+        DataSync.Init();
         Scene.ChangeTo("MainScene");
     }
 
@@ -40,6 +43,7 @@ public class Director : MonoBehaviour
         {
             DataContainer<Data.Root>.Data.userdata.SaveContext();
             DataContainer<Data.Root>.Data.tutorialdata.SaveContext();
+            PriveLio.Wallet.Save();
         }
     }
 
