@@ -3,6 +3,7 @@
 //   click NAME MESSAGE [ITEM]   send MESSAGE to the active object NAME in the top popup, the overlay
 //                               or the scene; with ITEM, pass a button (tk2dUIItem) named ITEM
 //   key escape | wait SECONDS | pause | resume | net off | net on
+//   shoot X Y                   in the play scene, aim at the cell (X, Y) and shoot, as the finger does
 // One frame runs after each action; then it prints what the game shows.
 using System;
 using System.Globalization;
@@ -45,6 +46,16 @@ public static class Program
                 }
                 tk2dUIItem item = words.Length > 3 ? new GameObject(words[3]).AddComponent<tk2dUIItem>() : null;
                 target.SendMessage(words[2], item);
+                break;
+            case "shoot":
+                PlaySceneHandler play = Scene.CurrentScene().GetComponent<PlaySceneHandler>();
+                if (play == null)
+                {
+                    Console.WriteLine("no play scene");
+                    return;
+                }
+                play.puzzleCtrl.Aim(new Point(int.Parse(words[1]), int.Parse(words[2])));
+                play.puzzleCtrl.Shoot();
                 break;
             case "key":
                 Engine.PressKey(KeyCode.Escape);
