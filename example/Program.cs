@@ -58,7 +58,9 @@ public static class Program
                 play.puzzleCtrl.Shoot();
                 break;
             case "key":
+                // The key reads as down during the frame that follows the press.
                 Engine.PressKey(KeyCode.Escape);
+                Engine.RunFrame();
                 break;
             case "wait":
                 Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));

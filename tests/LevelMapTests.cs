@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using Data;
 using Facebook.Unity;
@@ -45,15 +44,6 @@ public class LevelMapTests
         return GameObject.Find(key).GetComponent<LevelHandler>();
     }
 
-    /// <summary>The scene change asked for and not yet applied (the play scene is not in this build).</summary>
-    private static (object, object) Requested()
-    {
-        FieldInfo field = typeof(Scene).GetField("state", BindingFlags.NonPublic | BindingFlags.Static);
-        object state = field.GetValue(null);
-        System.Func<string, object> get = name => field.FieldType.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(state);
-        return (get("nextScene"), get("nextParam"));
-    }
-
     [Fact]
     public void PlayLeadsToTheMapWithAButtonPerLevel()
     {
@@ -75,11 +65,13 @@ public class LevelMapTests
     {
         EnterLevelScene();
         Button("level_0_1").SendMessage("OnClick_Self");
-        Assert.Equal((null, null), Requested());
+        Engine.RunFrame();
+        Assert.Equal("LevelScene", Scene.CurrentScene().name);
 
         data.packages[0].levels[1].record.locked = false;
         Button("level_0_1").SendMessage("OnClick_Self");
-        Assert.Equal(("PlayScene", false), Requested());
+        Engine.RunFrame();
+        Assert.Equal("PlayScene", Scene.CurrentScene().name);
         Assert.Same(data.packages[0].levels[1], data.currentLevel);
     }
 
