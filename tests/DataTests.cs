@@ -162,4 +162,21 @@ public class DataTests
         Assert.True(reloaded.record.isClear);
         Assert.Equal(2, DataContainer<Root>.Data.StarCount());
     }
+
+    [Fact]
+    public void NeighbourLevelsAndPackagesEndAtTheEdgesAndTipsFollowThePostfix()
+    {
+        Root root = DataContainer<Root>.Data;
+        Package first = root.packages[0];
+        Assert.Same(first.levels[1], LevelInfo.NextLevel(first, first.levels[0]));
+        Assert.Null(LevelInfo.NextLevel(first, first.levels[first.levels.Length - 1]));
+        Assert.Null(LevelInfo.PrevLevel(first, first.levels[0]));
+        Assert.Same(root.packages[1], PackageInfo.NextPackage(first));
+        Assert.Null(PackageInfo.NextPackage(root.packages[root.packages.Length - 1]));
+        Assert.Null(PackageInfo.PrevPackage(first));
+
+        Assert.Equal((24, null), (TutorialInfo.GetTutorial(611).point.y, TutorialInfo.GetTutorial(9)));
+        PlayerPrefs.SetString("DataPostfix", "C");
+        Assert.Equal(32, TutorialInfo.GetTutorial(611).point.y);
+    }
 }
