@@ -1,4 +1,4 @@
-// Stand-in for the tk2d 2D toolkit's sprite, sprite animator and camera; sprites are blank unit squares.
+// Stand-in for the tk2d 2D toolkit's sprite, sprite animator, camera and button; sprites are blank unit squares.
 using UnityEngine;
 
 public class tk2dSprite : MonoBehaviour
