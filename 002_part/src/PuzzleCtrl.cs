@@ -272,7 +272,7 @@ public class PuzzleCtrl : MonoBehaviour
                 bubbleMission.LandingBaby(bubble, babyPosition);
             }
             carrotCount += t == 1200 ? 1 : 0;
-            isWolfKilled |= t == 1100;
+            isWolfKilled |= t == 1100 && isDrop;
         }
         StartCoroutine(CoEffect(bubble, isDrop));
     }
