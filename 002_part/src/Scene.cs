@@ -47,20 +47,9 @@ public static class Scene
         }
     }
 
-    private static State state;
-
     private static State S
     {
-        get
-        {
-            if (state == null)
-            {
-                GameObject go = new GameObject("Scene");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                state = go.AddComponent<State>();
-            }
-            return state;
-        }
+        get { return SingletonMonoBehaviour<State>.Instance; }
     }
 
     public static bool IsLocked
