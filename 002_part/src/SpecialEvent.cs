@@ -24,14 +24,19 @@ public static class SpecialEvent
         }
     }
 
+    /// <summary>The current plan is always an active one.</summary>
     public static bool IsAvailableSpecial()
     {
-        return Plan != null && Plan.IsActive;
+        return Plan != null;
     }
 
     public static bool IsTomorrowActive
     {
-        get { return IsAvailableSpecial() && Plan.end >= DateTime.Today.AddDays(1); }
+        get
+        {
+            PromotionPlan plan = Plan;
+            return plan != null && plan.end >= DateTime.Today.AddDays(1);
+        }
     }
 
     public static bool IsRewardReceived(int index)
