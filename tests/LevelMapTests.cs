@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading;
 using Data;
 using Facebook.Unity;
 using PriveLio;
@@ -28,15 +27,6 @@ public class LevelMapTests
     {
         EnterLevelScene();
         return Scene.Overlay.GetComponent<SettingOverlayHandler>();
-    }
-
-    private static void Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            Thread.Sleep(1);
-            Engine.RunFrame();
-        }
     }
 
     private static LevelHandler Button(string key)
@@ -220,10 +210,10 @@ public class LevelMapTests
         Scene.OpenPopups[0].SendMessage("OnClickClose");
 
         Engine.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
-        Until(() => Platform.FinishedCheckFirebase);
+        Frames.Until(() => Platform.FinishedCheckFirebase);
         overlay.SendMessage("OnClickFacebookLogIn");
         Assert.True(Scene.IsLocked);
-        Until(() => Scene.IsPopupOpen());
+        Frames.Until(() => Scene.IsPopupOpen());
         Assert.NotEqual(failed, Scene.OpenPopups[0].GetComponent<FacebookResultPopupHandler>().message.text);
         Assert.Equal((false, true, true), (Scene.IsLocked, overlay.facebookDisConnect.activeSelf, DataSync.IsLogin()));
 

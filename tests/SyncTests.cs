@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Data;
 using Facebook.Unity;
 using Firebase.Database;
@@ -17,23 +16,12 @@ public class SyncTests
         FB.LogOut();
         new GameObject("Director").AddComponent<Director>();
         Engine.RunFrame();
-        Until(() => Platform.FinishedCheckFirebase);
+        Frames.Until(() => Platform.FinishedCheckFirebase);
     }
 
     private static Package Package0
     {
         get { return DataContainer<Root>.Data.packages[0]; }
-    }
-
-    /// <summary>Runs frames while the pool threads answer.</summary>
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            Thread.Sleep(1);
-            Engine.RunFrame();
-        }
-        Assert.True(done());
     }
 
     private static void NewDevice(string id)
@@ -52,7 +40,7 @@ public class SyncTests
     {
         SYNC_MESSAGE? answer = null;
         DataSync.SyncPackageLevelClearInfo(Package0, (sync, package) => answer = sync);
-        Until(() => answer != null);
+        Frames.Until(() => answer != null);
         return answer.Value;
     }
 
@@ -111,7 +99,7 @@ public class SyncTests
         bool? items = null, user = null;
         DataSync.SyncPurchasedInfo(ok => items = ok);
         DataSync.SyncUserDataInfo(ok => user = ok);
-        Until(() => items != null && user != null);
+        Frames.Until(() => items != null && user != null);
 
         Assert.True(items.Value && user.Value);
         Assert.Equal((50, 5), (Wallet.GetItemCount("bunnycoin"), Wallet.GetItemCount("fire")));
@@ -152,7 +140,7 @@ public class SyncTests
     {
         bool? ok = null;
         DataSync.LoginFirebaseAnonymous(result => ok = result);
-        Until(() => ok != null);
+        Frames.Until(() => ok != null);
         string anonymous = DataSync.my_id;
         Assert.True(ok);
         Assert.NotEqual(string.Empty, anonymous);
@@ -163,7 +151,7 @@ public class SyncTests
         {
             ok = null;
             DataSync.LoginFirebase(result => ok = result);
-            Until(() => ok != null);
+            Frames.Until(() => ok != null);
             ids[i] = DataSync.my_id;
         }
         Assert.NotEqual(anonymous, ids[0]);
@@ -177,7 +165,7 @@ public class SyncTests
         // Nothing yet: Facebook login, then Firebase.
         bool? ready = null;
         DataSync.GetReadyToSync(ok => ready = ok);
-        Until(() => ready != null && DataSync.myStatus == DATA_SYNC_STATUS.DATA_SYNCED);
+        Frames.Until(() => ready != null && DataSync.myStatus == DATA_SYNC_STATUS.DATA_SYNCED);
         string id = DataSync.my_id;
         Assert.True(ready);
         Assert.True(DataSync.IsLogin());
@@ -186,7 +174,7 @@ public class SyncTests
         DataSync.my_id = "stale";
         ready = null;
         DataSync.GetReadyToSync(ok => ready = ok);
-        Until(() => ready != null);
+        Frames.Until(() => ready != null);
         Assert.Equal(id, DataSync.my_id);
 
         // An id without Facebook is the anonymous sync: ready at once.
