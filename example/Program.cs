@@ -4,7 +4,8 @@
 //                               or the scene; with ITEM, pass a button (tk2dUIItem) named ITEM
 //   key escape | wait SECONDS | pause | resume | net off | net on
 //   shoot X Y                   in the play scene, aim at the cell (X, Y) and shoot, as the finger does
-// One frame runs after each action; then it prints what the game shows.
+// One frame runs after each action; then it prints what the game shows. When the input ends, it
+// saves PlayerPrefs, as the engine does when the app quits.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -31,6 +32,7 @@ public static class Program
             Engine.RunFrame();
             Print();
         }
+        PlayerPrefs.Save();
     }
 
     private static void Act(string[] words)

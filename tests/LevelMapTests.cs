@@ -149,6 +149,14 @@ public class LevelMapTests
         }
         Engine.RunSeconds(0.25f);
         Assert.True(overlay.coinRoulette.gameObject.activeSelf && overlay.coinRoulette.transform.localScale.x > 1f);
+
+        // The roulette's spin: a video watched to its end pays one of its amounts.
+        overlay.SendMessage("OnClickCoinRoulette");
+        int[] coins = Scene.OpenPopups[0].GetComponent<CoinRoulettePopupHandler>().coins;
+        Scene.OpenPopups[0].SendMessage("OnClickSpin");
+        Engine.RunFrame();
+        Assert.Equal("RewardPopup", Scene.OpenPopups[0].name);
+        Assert.Contains(Wallet.GetItemCount("bunnycoin"), coins);
     }
 
     [Fact]

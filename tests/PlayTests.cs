@@ -95,12 +95,14 @@ public class PlayTests
         Assert.Equal(("bg_distant-view_forest", "bg_bunnytheme", "20"), (play.centerbg.spriteName, Bgm().clip.name, play.remainCount.text));
         Assert.Equal((true, true, false, false, false, true), (play.lightning.gameObject.activeSelf, play.firecracker.gameObject.activeSelf, play.fire.gameObject.activeSelf, play.itemNone[0].activeSelf, play.itemNone[1].activeSelf, play.itemNone[2].activeSelf));
         Assert.Equal(play.itemNone[1].transform.position, play.firecracker.transform.position);
+        Engine.RunFrame();
         Assert.Equal("ReadyRibbonPopup", Top);
         Shot(4, 0);
         Assert.Equal(0, play.puzzleCtrl.MoveCount);
 
         Engine.RunSeconds(1f);
         Assert.Equal("TutorialPopup", Top);
+        Assert.Equal(-5.4f, play.bottom.transform.position.y, 3);
     }
 
     [Fact]
@@ -116,7 +118,9 @@ public class PlayTests
     [Fact]
     public void ClearingLevelOneSavesTheRecordUnlocksTheNextAndNextPlaysIt()
     {
+        // A replay of a cleared level: Next still plays the level after it.
         Level level = data.packages[0].levels[0];
+        level.record.isClear = true;
         level.record.starCount = 1;
         level.record.bestScore = 500;
         Enter(0);
@@ -144,6 +148,7 @@ public class PlayTests
 
         level.isRewardAnimation = false;
         Click("OnClickReplay");
+        Engine.RunFrame();
         Assert.Equal(("10", "ReadyRibbonPopup"), (play.remainCount.text, Top));
         Engine.RunSeconds(1.4f);
         Click("Close2");
@@ -155,13 +160,21 @@ public class PlayTests
         Assert.Equal(("LevelScene", "level_0_0"), (Scene.CurrentScene().name, data.currentLevel.key));
     }
 
-    [Fact]
-    public void ClearingThePackagesLastLevelMarksThePackageClear()
+    [Theory]
+    [InlineData(true, "LevelScene", "level_0_7")]
+    [InlineData(false, "PlayScene", "level_1_0")]
+    public void ClearingThePackagesLastLevelMarksThePackageClearAndNextGoesToTheNextOpenPackage(bool locked, string scene, string key)
     {
-        LastAsLevelOne().record.locked = false;
+        Level last = LastAsLevelOne();
+        last.record.locked = false;
+        last.boardCondition.rewardCoin = 0;
+        data.packages[1].record.locked = locked;
         Enter(7);
         ClearLevelOne();
         Assert.True(data.packages[0].record.isClear);
+        Click("OnClickNext");
+        Engine.RunFrame();
+        Assert.Equal((scene, key), (Scene.CurrentScene().name, data.currentLevel.key));
     }
 
     [Fact]
@@ -211,9 +224,11 @@ public class PlayTests
         Click("OnClickClose");
         Assert.Equal("FailPopup", Top);
         Click("OnClickReplay");
+        Engine.RunFrame();
         Assert.Equal(("ReadyRibbonPopup", "1", 0), (Top, play.remainCount.text, play.puzzleCtrl.MoveCount));
 
         Engine.RunSeconds(1.4f);
+        Assert.Equal(-5.4f, play.bottom.transform.position.y, 3);
         Shot(0, 6);
         Click("OnClickClose");
         Click("OnClickClose");
@@ -260,6 +275,7 @@ public class PlayTests
         Engine.PressKey(KeyCode.Escape);
         Engine.RunFrame();
         Click("OnClickRetry");
+        Engine.RunFrame();
         Assert.Equal(("ReadyRibbonPopup", "10"), (Top, play.remainCount.text));
 
         Engine.RunSeconds(1.4f);

@@ -57,7 +57,7 @@ public class PuzzleTests
 
         // 6 pops of 10, then 8 moves left of 10 each: 140 reaches all of 20, 60, 100.
         string countdown = string.Join(",", Enumerable.Range(0, 8).Reverse().Select(n => "count " + n));
-        Assert.Equal("remain 10,ready,move 0,move 1,remain 9,left 9,move 2,remain 8,left 8,clearstart," + countdown + ",clear 140 3",
+        Assert.Equal("remain 10,move 0,ready,move 1,remain 9,left 9,move 2,remain 8,left 8,clearstart," + countdown + ",clear 140 3",
             string.Join(",", log));
     }
 
@@ -160,21 +160,32 @@ public class PuzzleTests
     }
 
     [Theory]
-    [InlineData(1, "2/2")]
-    [InlineData(2, "2/2")]
-    [InlineData(3, "1/1")]
-    public void GoalsReachTheMissionAndClear(int level, string mission)
+    [InlineData(1, "2/2", false)]
+    [InlineData(2, "2/2", false)]
+    [InlineData(3, "1/1", false)]
+    [InlineData(3, "1/1", true)]
+    public void GoalsReachTheMissionAndClear(int level, string mission, bool popWolf)
     {
         Load(level);
-        if (level == 3)
+        if (popWolf)
         {
-            // The wolf at (5, 4) loses column 4, then row 3, and drops.
-            puzzle.BallVertical();
+            // A rainbow beside the wolf at (5, 4) pops it with its colour.
+            puzzle.BallRainbow();
             Shot(4, 4);
-            Assert.True(Has(5, 4));
+            Assert.False(Has(5, 4));
         }
-        puzzle.BallHorizontal();
-        Shot(4, 3);
+        else
+        {
+            if (level == 3)
+            {
+                // The wolf at (5, 4) loses column 4, then row 3, and drops.
+                puzzle.BallVertical();
+                Shot(4, 4);
+                Assert.True(Has(5, 4));
+            }
+            puzzle.BallHorizontal();
+            Shot(4, 3);
+        }
         Engine.RunSeconds(3f);
 
         Assert.Equal(mission, puzzle.bubbleMission.missionText.text);

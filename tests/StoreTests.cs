@@ -158,6 +158,7 @@ public class StoreTests
             Assert.Null(SpecialEvent.GetReward(0));
             Assert.True(SpecialEvent.IsRewardReceived(0));
             Assert.Equal(15, Wallet.GetItemCount("bunnycoin"));
+            Assert.Contains("EventRewardReceived0", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json")));
         }
         finally
         {

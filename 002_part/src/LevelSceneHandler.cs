@@ -89,7 +89,8 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
     /// <summary>
     /// Each level that has just earned its coins opens its chest and pays through RewardPopup, one
-    /// after another; then the current level moves on after a first clear, and plays on Next.
+    /// after another; then, after a first clear or on Next, the current level moves on to the next
+    /// one, in its package or in the next unlocked package, and Next plays it.
     /// </summary>
     private IEnumerator CoEnter(bool isMove, bool isNext)
     {
@@ -112,17 +113,24 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
             handler.level.isRewardAnimation = false;
         }
 
-        if (isMove)
+        if (isMove || isNext)
         {
-            Level next = LevelInfo.NextLevel(DataContainer<Root>.Data.currentPackage, DataContainer<Root>.Data.currentLevel);
+            Root data = DataContainer<Root>.Data;
+            Level next = LevelInfo.NextLevel(data.currentPackage, data.currentLevel);
+            Package nextPackage = PackageInfo.NextPackage(data.currentPackage);
+            if (next == null && nextPackage != null && !nextPackage.record.locked)
+            {
+                data.currentPackage = nextPackage;
+                next = nextPackage.levels[0];
+            }
             if (next != null)
             {
-                DataContainer<Root>.Data.currentLevel = next;
+                data.currentLevel = next;
+                if (isNext)
+                {
+                    Scene.ChangeTo("PlayScene", false);
+                }
             }
-        }
-        if (isNext)
-        {
-            Scene.ChangeTo("PlayScene", false);
         }
     }
 

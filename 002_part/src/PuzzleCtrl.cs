@@ -90,6 +90,13 @@ public class PuzzleCtrl : MonoBehaviour
 
         bubbleMission.Init(level.clearCondition);
         onRemainCount?.Invoke(remainCount);
+        StartCoroutine(CoReady());
+    }
+
+    /// <summary>The scene places its bottom bar after LoadLevel returns, so ready comes a frame later.</summary>
+    IEnumerator CoReady()
+    {
+        yield return null;
         onPuzzleReady?.Invoke();
     }
 
@@ -272,7 +279,7 @@ public class PuzzleCtrl : MonoBehaviour
                 bubbleMission.LandingBaby(bubble, babyPosition);
             }
             carrotCount += t == 1200 ? 1 : 0;
-            isWolfKilled |= t == 1100 && isDrop;
+            isWolfKilled |= t == 1100;
         }
         StartCoroutine(CoEffect(bubble, isDrop));
     }

@@ -58,8 +58,8 @@ public static class SpecialEvent
         }
         SpecialReward reward = rewards[index];
         Wallet.Gain(reward.missionReward, reward.rewardCount);
-        Wallet.Save();
         PlayerPrefs.SetInt("EventRewardReceived" + index, 1);
+        Wallet.Save();
         return reward;
     }
 
