@@ -139,7 +139,8 @@ public class SyncTests
     public void AnonymousAndFacebookSignInsStoreTheFirebaseUserId()
     {
         bool? ok = null;
-        DataSync.LoginFirebaseAnonymous(result => ok = result);
+        List<int> threads = new List<int>();
+        DataSync.LoginFirebaseAnonymous(result => { ok = result; threads.Add(Environment.CurrentManagedThreadId); });
         Frames.Until(() => ok != null);
         string anonymous = DataSync.my_id;
         Assert.True(ok);
@@ -150,10 +151,11 @@ public class SyncTests
         for (int i = 0; i < 2; i++)
         {
             ok = null;
-            DataSync.LoginFirebase(result => ok = result);
+            DataSync.LoginFirebase(result => { ok = result; threads.Add(Environment.CurrentManagedThreadId); });
             Frames.Until(() => ok != null);
             ids[i] = DataSync.my_id;
         }
+        Assert.All(threads, thread => Assert.Equal(Environment.CurrentManagedThreadId, thread));
         Assert.NotEqual(anonymous, ids[0]);
         Assert.NotEqual(AccessToken.CurrentAccessToken.UserId, ids[0]);
         Assert.Equal(ids[0], ids[1]);

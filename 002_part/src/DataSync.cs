@@ -1,6 +1,7 @@
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Collections.Generic;
 using UnityEngine;
@@ -252,9 +253,7 @@ public static class DataSync
     static void AnonymousAuth(Action<bool> callback)
     {
 
-        // Like the Facebook path, this continuation runs off the main thread, so the callback and
-        // the my_id and my_Name writes happen there too.
-        auth.SignInAnonymouslyAsync().ContinueWith(task =>
+        auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -308,9 +307,7 @@ public static class DataSync
         // The Facebook access token must already exist here; every caller reaches this only after
         // FB.IsLoggedIn is true or the Facebook login callback succeeded.
         Firebase.Auth.Credential credential = Firebase.Auth.FacebookAuthProvider.GetCredential(AccessToken.CurrentAccessToken.TokenString);
-        // ContinueWith runs the continuation on a task thread, so the callback, PlayerPrefs writes
-        // and any UI work it triggers run off Unity's main thread.
-        auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {

@@ -718,8 +718,8 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		}
 
 		// The last level of the package also marks the package cleared, once, with its achievement
-		// reported on the first time only.
-		if(DataContainer<Data.Root>.Data.currentLevel.num +1>= DataContainer<Data.Root>.Data.currentPackage.levels.Length)
+		// reported on the first time only; not in edit mode.
+		if(!isEdit && DataContainer<Data.Root>.Data.currentLevel.num +1>= DataContainer<Data.Root>.Data.currentPackage.levels.Length)
 		{
 			if(!DataContainer<Data.Root>.Data.currentPackage.record.isClear)
 			{

@@ -63,6 +63,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         {
             if (success)
 			{
+				DoDataExchange();
 			}
             Scene.Unlock();
         });

@@ -187,7 +187,7 @@ public class TutorialPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 				break;
 			case ArrowDirection.RightDown:
 				// Rotation angles are in degrees around z, counterclockwise from pointing up.
-				arrow.transform.eulerAngles = new Vector3(0, 0, 215);
+				arrow.transform.eulerAngles = new Vector3(0, 0, 225);
 				break;
 			case ArrowDirection.Left:
 				arrow.transform.eulerAngles = new Vector3(0, 0, 90);

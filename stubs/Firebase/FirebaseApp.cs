@@ -1,4 +1,5 @@
-// Stand-in for the Firebase SDK's app, its dependency check and the editor's database URL setting (not rebuilt).
+// Stand-in for the Firebase SDK's app, its dependency check, the editor's database URL setting and its main-thread continuations (not rebuilt).
+using System;
 using System.Threading.Tasks;
 
 namespace Firebase
@@ -35,6 +36,18 @@ namespace Firebase.Unity.Editor
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
         {
             app.databaseUrl = databaseUrl;
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        /// <summary>The continuation runs on the engine's main thread, in the frame after the task ends.</summary>
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(done => UnityEngine.Engine.RunOnMainThread(() => continuation(done)));
         }
     }
 }

@@ -2,6 +2,7 @@
 // PressKey, SetReachability, SetScreen, Reset) does what the engine does and no script can.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -31,6 +32,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Invocation> invocations = new List<Invocation>();
         private static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
+        private static readonly ConcurrentQueue<Action> mainThreadActions = new ConcurrentQueue<Action>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         private static int frameCount;
@@ -53,6 +55,11 @@ namespace UnityEngine
                 {
                     SendByName(behaviour, "Update");
                 }
+            }
+            Action action;
+            while (mainThreadActions.TryDequeue(out action))
+            {
+                action();
             }
             foreach (Invocation invocation in invocations.ToList())
             {
@@ -156,6 +163,7 @@ namespace UnityEngine
             coroutines.Clear();
             invocations.Clear();
             destroys.Clear();
+            mainThreadActions.Clear();
             PlayerPrefs.DeleteAll();
             Billing.InAppStore.Reset();
             DWATTHelper.events.Clear();
@@ -168,6 +176,12 @@ namespace UnityEngine
             Input.NextFrame();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             SetScreen(720, 1280);
+        }
+
+        /// <summary>Runs the action on the main thread in the next frame's Update, from any thread.</summary>
+        internal static void RunOnMainThread(Action action)
+        {
+            mainThreadActions.Enqueue(action);
         }
 
         internal static GameObject Find(string name)
