@@ -23,29 +23,29 @@ public sealed class DataBuilder : TypeModel {
 	/// Only the exact type is accepted; a subclass would lose its extra members silently, so it is
 	/// rejected instead.
 	/// </summary>
-	private static void Write(Achievement a, ProtoWriter g) {
-		if(a.GetType() != typeof(Achievement)) ThrowUnexpectedSubtype(typeof(Achievement), a.GetType());
-		string fp;
-		if((null != (fp = a.title))) { // .title=1
-			ProtoWriter.WriteFieldHeader(1, WireType.String, g); ProtoWriter.WriteString(fp, g);
+	private static void Write(Achievement obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Achievement)) ThrowUnexpectedSubtype(typeof(Achievement), obj.GetType());
+		string text;
+		if((null != (text = obj.title))) { // .title=1
+			ProtoWriter.WriteFieldHeader(1, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		if((null != (fp = a.successmethod))) { // .successmethod=2
-			ProtoWriter.WriteFieldHeader(2, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.successmethod))) { // .successmethod=2
+			ProtoWriter.WriteFieldHeader(2, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		if((null != (fp = a.successtarget))) { // .successtarget=3
-			ProtoWriter.WriteFieldHeader(3, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.successtarget))) { // .successtarget=3
+			ProtoWriter.WriteFieldHeader(3, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		int fn;
+		int number;
 		// Zero is the default and is never written, so a reader that sees no field 4 leaves
 		// successcount at whatever the target object already holds, which is 0 for a new instance.
-		if(0 != (fn = a.successcount)) { // .successcount=4
-			ProtoWriter.WriteFieldHeader(4, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.successcount)) { // .successcount=4
+			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if((null != (fp = a.achievementkey))) { // .achievementkey=5
-			ProtoWriter.WriteFieldHeader(5, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.achievementkey))) { // .achievementkey=5
+			ProtoWriter.WriteFieldHeader(5, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		if((null != (fp = a.key))) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.key))) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	/// <summary>
@@ -55,20 +55,20 @@ public sealed class DataBuilder : TypeModel {
 	/// </summary>
 	private static Achievement Read(Achievement obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 1:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
 			// A null string from the reader never clears a value already on a merged object.
-			if(null != (fp = source.ReadString())) obj.title = fp;
+			if(null != (text = source.ReadString())) obj.title = text;
 			continue;
 		case 2:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.successmethod = fp;
+			if(null != (text = source.ReadString())) obj.successmethod = text;
 			continue;
 		case 3:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.successtarget = fp;
+			if(null != (text = source.ReadString())) obj.successtarget = text;
 			continue;
 		case 4:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
@@ -76,11 +76,11 @@ public sealed class DataBuilder : TypeModel {
 			continue;
 		case 5:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.achievementkey = fp;
+			if(null != (text = source.ReadString())) obj.achievementkey = text;
 			continue;
 		case 100:
 			if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		// Unknown fields are skipped rather than rejected, so data written with extra fields still
 		// loads.
@@ -93,35 +93,35 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new Achievement(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(BoardCondition a, ProtoWriter g) {
-		if(a.GetType() != typeof(BoardCondition)) ThrowUnexpectedSubtype(typeof(BoardCondition), a.GetType());
-		int[] fr;
+	private static void Write(BoardCondition obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(BoardCondition)) ThrowUnexpectedSubtype(typeof(BoardCondition), obj.GetType());
+		int[] values;
 		// Arrays are written unpacked, one header per element; the reader below also accepts the
 		// packed form. A null array writes nothing, and an empty array also writes nothing, so
 		// after a round trip an empty array comes back as null.
-		if((null != (fr = a.color))) { // .color=1
-			foreach(int fv in fr) {
-				ProtoWriter.WriteFieldHeader(1, WireType.Variant, g); ProtoWriter.WriteInt32(fv, g);
+		if((null != (values = obj.color))) { // .color=1
+			foreach(int value in values) {
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest); ProtoWriter.WriteInt32(value, dest);
 			}
 		}
-		if((null != (fr = a.startColor))) { // .startColor=2
-			foreach(int fv in fr) {
-				ProtoWriter.WriteFieldHeader(2, WireType.Variant, g); ProtoWriter.WriteInt32(fv, g);
+		if((null != (values = obj.startColor))) { // .startColor=2
+			foreach(int value in values) {
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest); ProtoWriter.WriteInt32(value, dest);
 			}
 		}
-		if((null != (fr = a.starScore))) { // .starScore=3
-			foreach(int fv in fr) {
-				ProtoWriter.WriteFieldHeader(3, WireType.Variant, g); ProtoWriter.WriteInt32(fv, g);
+		if((null != (values = obj.starScore))) { // .starScore=3
+			foreach(int value in values) {
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest); ProtoWriter.WriteInt32(value, dest);
 			}
 		}
-		if((null != (fr = a.item))) { // .item=4
-			foreach(int fv in fr) {
-				ProtoWriter.WriteFieldHeader(4, WireType.Variant, g); ProtoWriter.WriteInt32(fv, g);
+		if((null != (values = obj.item))) { // .item=4
+			foreach(int value in values) {
+				ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest); ProtoWriter.WriteInt32(value, dest);
 			}
 		}
-		int fn;
-		if(0 != (fn = a.rewardCoin)) { // .rewardCoin=5
-			ProtoWriter.WriteFieldHeader(5, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		int number;
+		if(0 != (number = obj.rewardCoin)) { // .rewardCoin=5
+			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
 	}
 	private static BoardCondition Read(BoardCondition obj, ProtoReader source) {
@@ -236,22 +236,22 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new BoardCondition(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(Bubble a, ProtoWriter g) {
-		if(a.GetType() != typeof(Bubble)) ThrowUnexpectedSubtype(typeof(Bubble), a.GetType());
-		int fn;
+	private static void Write(Bubble obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Bubble)) ThrowUnexpectedSubtype(typeof(Bubble), obj.GetType());
+		int number;
 		// Zero coordinates, colours and types are omitted on write and come back as 0 on a fresh
 		// read, so 0 cannot be told apart from "not set".
-		if(0 != (fn = a.x)) { // .x=1
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.x)) { // .x=1
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.y)) { // .y=2
-			ProtoWriter.WriteFieldHeader(2, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.y)) { // .y=2
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.c)) { // .c=3
-			ProtoWriter.WriteFieldHeader(3, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.c)) { // .c=3
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.t)) { // .t=4
-			ProtoWriter.WriteFieldHeader(4, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.t)) { // .t=4
+			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
 	}
 	private static Bubble Read(Bubble obj, ProtoReader source) {
@@ -281,41 +281,41 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new Bubble(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(ClearCondition a, ProtoWriter g) {
-		if(a.GetType() != typeof(ClearCondition)) ThrowUnexpectedSubtype(typeof(ClearCondition), a.GetType());
-		int fn;
-		if(0 != (fn = a.moveCount)) { // .moveCount=1
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+	private static void Write(ClearCondition obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(ClearCondition)) ThrowUnexpectedSubtype(typeof(ClearCondition), obj.GetType());
+		int number;
+		if(0 != (number = obj.moveCount)) { // .moveCount=1
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		bool fb;
+		bool flag;
 		// Only true is written; false is the omitted default and reads back as false on a new
 		// object.
-		if(false != (fb = a.isAllBurst)) { // .isAllBurst=2
-			ProtoWriter.WriteFieldHeader(2, WireType.Variant, g); ProtoWriter.WriteBoolean(fb, g);
+		if(false != (flag = obj.isAllBurst)) { // .isAllBurst=2
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest); ProtoWriter.WriteBoolean(flag, dest);
 		}
-		if(false != (fb = a.isGetBaby)) { // .isGetBaby=3
-			ProtoWriter.WriteFieldHeader(3, WireType.Variant, g); ProtoWriter.WriteBoolean(fb, g);
+		if(false != (flag = obj.isGetBaby)) { // .isGetBaby=3
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest); ProtoWriter.WriteBoolean(flag, dest);
 		}
-		if(0 != (fn = a.getBabyCount)) { // .getBabyCount=4
-			ProtoWriter.WriteFieldHeader(4, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.getBabyCount)) { // .getBabyCount=4
+			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(false != (fb = a.isKillWolf)) { // .isKillWolf=5
-			ProtoWriter.WriteFieldHeader(5, WireType.Variant, g); ProtoWriter.WriteBoolean(fb, g);
+		if(false != (flag = obj.isKillWolf)) { // .isKillWolf=5
+			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest); ProtoWriter.WriteBoolean(flag, dest);
 		}
-		if(0 != (fn = a.wolfTurn)) { // .wolfTurn=6
-			ProtoWriter.WriteFieldHeader(6, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.wolfTurn)) { // .wolfTurn=6
+			ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.wolfBubbleCount)) { // .wolfBubbleCount=7
-			ProtoWriter.WriteFieldHeader(7, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.wolfBubbleCount)) { // .wolfBubbleCount=7
+			ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(false != (fb = a.isGetCarrot)) { // .isGetCarrot=8
-			ProtoWriter.WriteFieldHeader(8, WireType.Variant, g); ProtoWriter.WriteBoolean(fb, g);
+		if(false != (flag = obj.isGetCarrot)) { // .isGetCarrot=8
+			ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest); ProtoWriter.WriteBoolean(flag, dest);
 		}
-		if(0 != (fn = a.getCarrotCount)) { // .getCarrotCount=9
-			ProtoWriter.WriteFieldHeader(9, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.getCarrotCount)) { // .getCarrotCount=9
+			ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.carrotTotalCount)) { // .carrotTotalCount=10
-			ProtoWriter.WriteFieldHeader(10, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.carrotTotalCount)) { // .carrotTotalCount=10
+			ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
 	}
 	private static ClearCondition Read(ClearCondition obj, ProtoReader source) {
@@ -369,41 +369,41 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new ClearCondition(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(Level a, ProtoWriter g) {
-		if(a.GetType() != typeof(Level)) ThrowUnexpectedSubtype(typeof(Level), a.GetType());
-		SubItemToken fm;
-		int fn; Bubble[] fh; ClearCondition fk; BoardCondition fe; string fp;
-		if(0 != (fn = a.num)) { // .num=1
-			ProtoWriter.WriteFieldHeader(1, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+	private static void Write(Level obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Level)) ThrowUnexpectedSubtype(typeof(Level), obj.GetType());
+		SubItemToken token;
+		int number; Bubble[] bubbles; ClearCondition clearCondition; BoardCondition boardCondition; string text;
+		if(0 != (number = obj.num)) { // .num=1
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
 		// Null entries in the array are skipped, so the read-back array can be shorter than the
 		// one written, and indices can shift. For example, {b0, null, b2} returns as {b0, b2}.
-		if(null != (fh = a.bubbles)) { // .bubbles=2
-			foreach(Bubble fl in fh) { if(null == fl) continue;
+		if(null != (bubbles = obj.bubbles)) { // .bubbles=2
+			foreach(Bubble bubble in bubbles) { if(null == bubble) continue;
 				// StartSubItem writes a length prefix around the nested message, so the nested
 				// Write must run between StartSubItem and EndSubItem, in that order.
-				ProtoWriter.WriteFieldHeader(2, WireType.String, g); fm = ProtoWriter.StartSubItem(fl, g);
-				 Write(fl, g);
-				ProtoWriter.EndSubItem(fm, g);
+				ProtoWriter.WriteFieldHeader(2, WireType.String, dest); token = ProtoWriter.StartSubItem(bubble, dest);
+				 Write(bubble, dest);
+				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
-		if(null != (fk = a.clearCondition)) { // .clearCondition=3
-			ProtoWriter.WriteFieldHeader(3, WireType.String, g); fm = ProtoWriter.StartSubItem(fk, g);
-			 Write(fk, g);
-			ProtoWriter.EndSubItem(fm, g);
+		if(null != (clearCondition = obj.clearCondition)) { // .clearCondition=3
+			ProtoWriter.WriteFieldHeader(3, WireType.String, dest); token = ProtoWriter.StartSubItem(clearCondition, dest);
+			 Write(clearCondition, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
-		if(null != (fe = a.boardCondition)) { // .boardCondition=4
-			ProtoWriter.WriteFieldHeader(4, WireType.String, g); fm = ProtoWriter.StartSubItem(fe, g);
-			 Write(fe, g);
-			ProtoWriter.EndSubItem(fm, g);
+		if(null != (boardCondition = obj.boardCondition)) { // .boardCondition=4
+			ProtoWriter.WriteFieldHeader(4, WireType.String, dest); token = ProtoWriter.StartSubItem(boardCondition, dest);
+			 Write(boardCondition, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
-		if(null != (fp = a.key)) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if(null != (text = obj.key)) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	private static Level Read(Level obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 1:
 			if(null == obj) { obj = new Level(); ProtoReader.NoteObject(obj, source); }
@@ -461,7 +461,7 @@ public sealed class DataBuilder : TypeModel {
 			continue;
 		case 100:
 			if(null == obj) { obj = new Level(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		default:
 			if(null == obj) { obj = new Level(); ProtoReader.NoteObject(obj, source); }
@@ -471,20 +471,20 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new Level(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(Options a, ProtoWriter g) {
-		if(a.GetType() != typeof(Options)) ThrowUnexpectedSubtype(typeof(Options), a.GetType());
-		string fp;
-		if((null != (fp = a.key))) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+	private static void Write(Options obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Options)) ThrowUnexpectedSubtype(typeof(Options), obj.GetType());
+		string text;
+		if((null != (text = obj.key))) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	private static Options Read(Options obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 100:
 			if(null == obj) { obj = new Options(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		default:
 			if(null == obj) { obj = new Options(); ProtoReader.NoteObject(obj, source); }
@@ -494,46 +494,46 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new Options(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(Package a, ProtoWriter g) {
-		if(a.GetType() != typeof(Package)) ThrowUnexpectedSubtype(typeof(Package), a.GetType());
-		SubItemToken fm;
-		string fp;
-		int fn; Level[] fo;
-		if((null != (fp = a.name))) { // .name=1
-			ProtoWriter.WriteFieldHeader(1, WireType.String, g); ProtoWriter.WriteString(fp, g);
+	private static void Write(Package obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Package)) ThrowUnexpectedSubtype(typeof(Package), obj.GetType());
+		SubItemToken token;
+		string text;
+		int number; Level[] levels;
+		if((null != (text = obj.name))) { // .name=1
+			ProtoWriter.WriteFieldHeader(1, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		if(0 != (fn = a.unLockStarCount)) { // .unLockStarCount=2
-			ProtoWriter.WriteFieldHeader(2, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.unLockStarCount)) { // .unLockStarCount=2
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if(0 != (fn = a.unLockCoinCount)) { // .unLockCoinCount=3
-			ProtoWriter.WriteFieldHeader(3, WireType.Variant, g); ProtoWriter.WriteInt32(fn, g);
+		if(0 != (number = obj.unLockCoinCount)) { // .unLockCoinCount=3
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest); ProtoWriter.WriteInt32(number, dest);
 		}
-		if((null != (fp = a.theme))) { // .theme=4
-			ProtoWriter.WriteFieldHeader(4, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.theme))) { // .theme=4
+			ProtoWriter.WriteFieldHeader(4, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
-		if((null != (fp = a.boxState))) { // .boxState=5
-			ProtoWriter.WriteFieldHeader(5, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.boxState))) { // .boxState=5
+			ProtoWriter.WriteFieldHeader(5, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 		// Levels use field 50 and key uses field 100, leaving 6–49 and 51–99 unassigned; skipped
 		// entries in the read switch fall to SkipField.
-		if(null != (fo = a.levels)) { // .levels=50
-			foreach(Level fi in fo) { if(null == fi) continue;
-				ProtoWriter.WriteFieldHeader(50, WireType.String, g); fm = ProtoWriter.StartSubItem(fi, g);
-				 Write(fi, g);
-				ProtoWriter.EndSubItem(fm, g);
+		if(null != (levels = obj.levels)) { // .levels=50
+			foreach(Level level in levels) { if(null == level) continue;
+				ProtoWriter.WriteFieldHeader(50, WireType.String, dest); token = ProtoWriter.StartSubItem(level, dest);
+				 Write(level, dest);
+				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
-		if((null != (fp = a.key))) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+		if((null != (text = obj.key))) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	private static Package Read(Package obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 1:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.name = fp;
+			if(null != (text = source.ReadString())) obj.name = text;
 			continue;
 		case 2:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
@@ -545,11 +545,11 @@ public sealed class DataBuilder : TypeModel {
 			continue;
 		case 4:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.theme = fp;
+			if(null != (text = source.ReadString())) obj.theme = text;
 			continue;
 		case 5:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.boxState = fp;
+			if(null != (text = source.ReadString())) obj.boxState = text;
 			continue;
 		// Like bubbles, levels are appended to the Package's existing array and each level is read
 		// as a new object.
@@ -574,7 +574,7 @@ public sealed class DataBuilder : TypeModel {
 			continue;
 		case 100:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		default:
 			if(null == obj) { obj = new Package(); ProtoReader.NoteObject(obj, source); }
@@ -588,39 +588,39 @@ public sealed class DataBuilder : TypeModel {
 	/// Root is the top of the saved tree. Its single sub-messages merge into existing ones on read,
 	/// while packages and achievements append to existing arrays.
 	/// </summary>
-	private static void Write(Root a, ProtoWriter g) {
-		if(a.GetType() != typeof(Root)) ThrowUnexpectedSubtype(typeof(Root), a.GetType());
-		SubItemToken fm;
-		Options fj; TutorialData fc; UserData fg; Package[] fa; Achievement[] fd;
-		if(null != (fj = a.options)) { // .options=1
-			ProtoWriter.WriteFieldHeader(1, WireType.String, g); fm = ProtoWriter.StartSubItem(fj, g);
-			 Write(fj, g);
-			ProtoWriter.EndSubItem(fm, g);
+	private static void Write(Root obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(Root)) ThrowUnexpectedSubtype(typeof(Root), obj.GetType());
+		SubItemToken token;
+		Options options; TutorialData tutorialdata; UserData userdata; Package[] packages; Achievement[] achievements;
+		if(null != (options = obj.options)) { // .options=1
+			ProtoWriter.WriteFieldHeader(1, WireType.String, dest); token = ProtoWriter.StartSubItem(options, dest);
+			 Write(options, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
-		if(null != (fc = a.tutorialdata)) { // .tutorialdata=2
-			ProtoWriter.WriteFieldHeader(2, WireType.String, g); fm = ProtoWriter.StartSubItem(fc, g);
-			 Write(fc, g);
-			ProtoWriter.EndSubItem(fm, g);
+		if(null != (tutorialdata = obj.tutorialdata)) { // .tutorialdata=2
+			ProtoWriter.WriteFieldHeader(2, WireType.String, dest); token = ProtoWriter.StartSubItem(tutorialdata, dest);
+			 Write(tutorialdata, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
-		if(null != (fg = a.userdata)) { // .userdata=3
-			ProtoWriter.WriteFieldHeader(3, WireType.String, g); fm = ProtoWriter.StartSubItem(fg, g);
-			 Write(fg, g);
-			ProtoWriter.EndSubItem(fm, g);
+		if(null != (userdata = obj.userdata)) { // .userdata=3
+			ProtoWriter.WriteFieldHeader(3, WireType.String, dest); token = ProtoWriter.StartSubItem(userdata, dest);
+			 Write(userdata, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
-		if(null != (fa = a.packages)) { // .packages=10
+		if(null != (packages = obj.packages)) { // .packages=10
 			// Null packages and null achievements are dropped on write, the same as null bubbles
 			// and levels.
-			foreach(Package fb in fa) { if(null == fb) continue;
-				ProtoWriter.WriteFieldHeader(10, WireType.String, g); fm = ProtoWriter.StartSubItem(fb, g);
-				 Write(fb, g);
-				ProtoWriter.EndSubItem(fm, g);
+			foreach(Package package in packages) { if(null == package) continue;
+				ProtoWriter.WriteFieldHeader(10, WireType.String, dest); token = ProtoWriter.StartSubItem(package, dest);
+				 Write(package, dest);
+				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
-		if(null != (fd = a.achievements)) { // .achievements=20
-			foreach(Achievement fe in fd) { if(null == fe) continue;
-				ProtoWriter.WriteFieldHeader(20, WireType.String, g); fm = ProtoWriter.StartSubItem(fe, g);
-				 Write(fe, g);
-				ProtoWriter.EndSubItem(fm, g);
+		if(null != (achievements = obj.achievements)) { // .achievements=20
+			foreach(Achievement achievement in achievements) { if(null == achievement) continue;
+				ProtoWriter.WriteFieldHeader(20, WireType.String, dest); token = ProtoWriter.StartSubItem(achievement, dest);
+				 Write(achievement, dest);
+				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
 	}
@@ -705,20 +705,20 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new Root(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(TutorialData a, ProtoWriter g) {
-		if(a.GetType() != typeof(TutorialData)) ThrowUnexpectedSubtype(typeof(TutorialData), a.GetType());
-		string fp;
-		if((null != (fp = a.key))) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+	private static void Write(TutorialData obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(TutorialData)) ThrowUnexpectedSubtype(typeof(TutorialData), obj.GetType());
+		string text;
+		if((null != (text = obj.key))) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	private static TutorialData Read(TutorialData obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 100:
 			if(null == obj) { obj = new TutorialData(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		default:
 			if(null == obj) { obj = new TutorialData(); ProtoReader.NoteObject(obj, source); }
@@ -728,20 +728,20 @@ public sealed class DataBuilder : TypeModel {
 		if(null == obj) { obj = new TutorialData(); ProtoReader.NoteObject(obj, source); }
 		return obj;
 	}
-	private static void Write(UserData a, ProtoWriter g) {
-		if(a.GetType() != typeof(UserData)) ThrowUnexpectedSubtype(typeof(UserData), a.GetType());
-		string fp;
-		if((null != (fp = a.key))) { // .key=100
-			ProtoWriter.WriteFieldHeader(100, WireType.String, g); ProtoWriter.WriteString(fp, g);
+	private static void Write(UserData obj, ProtoWriter dest) {
+		if(obj.GetType() != typeof(UserData)) ThrowUnexpectedSubtype(typeof(UserData), obj.GetType());
+		string text;
+		if((null != (text = obj.key))) { // .key=100
+			ProtoWriter.WriteFieldHeader(100, WireType.String, dest); ProtoWriter.WriteString(text, dest);
 		}
 	}
 	private static UserData Read(UserData obj, ProtoReader source) {
 		int tag;
-		string fp;
+		string text;
 		while((tag = source.ReadFieldHeader()) > 0) switch(tag) {
 		case 100:
 			if(null == obj) { obj = new UserData(); ProtoReader.NoteObject(obj, source); }
-			if(null != (fp = source.ReadString())) obj.key = fp;
+			if(null != (text = source.ReadString())) obj.key = text;
 			continue;
 		default:
 			if(null == obj) { obj = new UserData(); ProtoReader.NoteObject(obj, source); }
