@@ -556,8 +556,7 @@ public class FBdata
         packages = new PackageInfo[DataContainer<Data.Root>.Data.packages.Length];
         for (int i = 0; i < packages.Length; i++)
         {
-            PackageInfo info = new PackageInfo();
-            packages[i] = info;
+            packages[i] = new PackageInfo();
 
             packages[i].name = DataContainer<Data.Root>.Data.packages[i].name;
             packages[i].index = DataContainer<Data.Root>.Data.packages[i].index;
@@ -569,8 +568,7 @@ public class FBdata
 
             for (int j = 0; j < DataContainer<Data.Root>.Data.packages[i].levels.Length; j++)
             {
-                LevelInfo li = new LevelInfo();
-                packages[i].levels[j] = li;
+                packages[i].levels[j] = new LevelInfo();
                 packages[i].levels[j].num = DataContainer<Data.Root>.Data.packages[i].levels[j].num;
                 packages[i].levels[j].locked = DataContainer<Data.Root>.Data.packages[i].levels[j].record.locked;
                 packages[i].levels[j].isClear = DataContainer<Data.Root>.Data.packages[i].levels[j].record.isClear;
@@ -649,8 +647,7 @@ public class FBdata
 
             for (int i = 0; i < levels.Length; i++)
             {
-                LevelInfo info = new LevelInfo();
-                levels[i] = info;
+                levels[i] = new LevelInfo();
 
                 levels[i].num = data.levels[i].num;
                 levels[i].locked = data.levels[i].record.locked;
