@@ -103,7 +103,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		float scale = screenSize.x / Coordinate.width;
 
 		// 좌우 2좌석 padding을 위한. 비율 계산 - 16줄일때 세로 기준 / 16줄 보다 큰 맵들은 이 코드 안타면 버튼이 가려짐.
-		if((scale * 0.866f) * 16 > screenSize.y - 4)
+		if((scale * 0.866f) * Coordinate.height > screenSize.y - 4)
 		{
 			scale = (screenSize.y - 4) / (0.866f * Coordinate.height);
 		}
@@ -890,7 +890,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			puzzleCtrl.GameStart();
 		});
 
-		Holoville.HOTween.HOTween.To(
+		HOTween.To(
 			bottom.transform,
 			0.5f,
 			new TweenParms().Prop("position", bottom.transform.position + Vector3.up * 4));
