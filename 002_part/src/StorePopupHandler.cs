@@ -102,35 +102,35 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	{
         BMSoundHelper.Play("common_button");
 
-        BuyHint("bunnycoin35");
+        BuyCoin("bunnycoin35");
 	}
 	
 	private void OnClickCoin190()
 	{
         BMSoundHelper.Play("common_button");
 
-        BuyHint("bunnycoin190");
+        BuyCoin("bunnycoin190");
 	}
 	
 	private void OnClickCoin390()
 	{
         BMSoundHelper.Play("common_button");
 
-        BuyHint("bunnycoin390");
+        BuyCoin("bunnycoin390");
 	}
 	
 	private void OnClickCoin810()
 	{
         BMSoundHelper.Play("common_button");
 
-        BuyHint("bunnycoin810");
+        BuyCoin("bunnycoin810");
     }
 	
 	private void OnClickCoin2065()
 	{
         BMSoundHelper.Play("common_button");
 
-        BuyHint("bunnycoin2065");
+        BuyCoin("bunnycoin2065");
 	}
 	
 	/// <summary>
@@ -138,7 +138,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	/// reward's count. itemCount is a field, so the check relies on only one purchase running at a
 	/// time, which the scene lock enforces.
 	/// </summary>
-	private void BuyHint(string name)
+	private void BuyCoin(string name)
 	{
 		ShopItem item = PriveLio.Context.UncleBill.GetShopItemByID(name);
 
