@@ -462,14 +462,14 @@ public class PuzzleCtrl : MonoBehaviour
 
     List<BubbleHandler> Around(int x, int y)
     {
-        int s = y % 2;
+        int shift = y % 2;
         List<BubbleHandler> around = new List<BubbleHandler>();
         Add(around, At(x - 1, y));
         Add(around, At(x + 1, y));
-        Add(around, At(x - 1 + s, y - 1));
-        Add(around, At(x + s, y - 1));
-        Add(around, At(x - 1 + s, y + 1));
-        Add(around, At(x + s, y + 1));
+        Add(around, At(x - 1 + shift, y - 1));
+        Add(around, At(x + shift, y - 1));
+        Add(around, At(x - 1 + shift, y + 1));
+        Add(around, At(x + shift, y + 1));
         return around;
     }
 
