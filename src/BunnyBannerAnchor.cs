@@ -13,12 +13,12 @@ public static class BunnyBannerAnchor
     /// <summary>The screen's size in world units, less the banner while it shows.</summary>
     public static Vector2 GetScreenSize()
     {
-        Vector2 size = GetScreenSize2();
+        Vector2 size = GetFullScreenSize();
         return new Vector2(size.x, size.y - Banner());
     }
 
     /// <summary>The whole screen's size in world units.</summary>
-    public static Vector2 GetScreenSize2()
+    public static Vector2 GetFullScreenSize()
     {
         Rect extents = Camera.main.GetComponent<tk2dCamera>().ScreenExtents;
         return new Vector2(extents.width, extents.height);

@@ -223,7 +223,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 
 	void  SetBgPosition() {
-		Vector2 screenSize = BunnyBannerAnchor.GetScreenSize2();
+		Vector2 screenSize = BunnyBannerAnchor.GetFullScreenSize();
 
 		Vector3 bottomPosition = bottombg.transform.position;
 		bottomPosition.y =  shooter.transform.position.y - 1.5f;
