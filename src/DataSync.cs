@@ -14,7 +14,7 @@ public static class DataSync
 {
 
     private static FacebookDelegate<IGraphResult> g_FBGraphResultEvent;
-    private static FacebookDelegate<ILoginResult> g_FieldForDelegate;
+    private static FacebookDelegate<ILoginResult> g_FBLoginResultEvent;
 
     public static FirebaseUser newUser;
     public static Action<bool> firebaseloginCallback = null;
