@@ -24,7 +24,7 @@ public class BurningSmallHandler : BMRecycler
     private IEnumerator StartAnimation()
     {
         yield return new WaitForSeconds(2f);
-        PriveLio.Diagnostics.Debugger.Assert(this != null, "BurningBigHandler  == null");
+        PriveLio.Diagnostics.Debugger.Assert(this != null, "BurningSmallHandler  == null");
         // Skips Destroy when the object was already destroyed during the wait, using Unity's
         // overloaded null check.
         if (this != null)
